@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PromoOpen : MonoBehaviour
+{
+    public GameObject target;
+
+    public void OnClick()
+    {
+        target.SetActive(value: true);
+    }
+}

@@ -1,0 +1,10 @@
+namespace VELMENEX
+{
+	public class Guid
+	{
+		public static string New()
+		{
+			return System.Guid.NewGuid().ToString("n");
+		}
+	}
+}
