@@ -4,6 +4,7 @@ using UnityEngine;
 
 namespace VELMENEX.SDK.TJXiaomiAd
 {
+    using EventType = VELMENEX.DevKit.EventType;
     public class Manager : TJAds.Api
     {
         public string appID;

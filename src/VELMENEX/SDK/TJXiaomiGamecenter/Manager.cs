@@ -4,6 +4,7 @@ using UnityEngine;
 
 namespace VELMENEX.SDK.TJXiaomiGamecenter
 {
+    using EventType = VELMENEX.DevKit.EventType;
     public class Manager : TJIap.Api, TJApp.IQuit
     {
         public string AppId;

@@ -4,6 +4,7 @@ using UnityEngine;
 
 namespace VELMENEX.SDK.TJYYBao
 {
+    using EventType = VELMENEX.DevKit.EventType;
     public class Manager : TJIap.Api
     {
         public string midasAppkey;

@@ -4,6 +4,7 @@ using UnityEngine;
 
 namespace VELMENEX.SDK.TJYumiAds
 {
+    using EventType = VELMENEX.DevKit.EventType;
     public class Manager : TJAds.Api
     {
         public string BannerKey;

@@ -4,6 +4,7 @@ using UnityEngine;
 
 namespace VELMENEX.SDK.TTAd
 {
+    using EventType = VELMENEX.DevKit.EventType;
     public class Manager : TJAds.Api
     {
         public bool shield;

@@ -4,6 +4,7 @@ using UnityEngine;
 
 namespace VELMENEX.SDK.TorchAd
 {
+    using EventType = VELMENEX.DevKit.EventType;
     public class Manager : TJAds.Api
     {
         AndroidJavaObject jo;

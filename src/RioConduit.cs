@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// 下水道管子：玩家站在上面时可以按下键进入
+/// </summary>
+public class RioConduit : MonoBehaviour
+{
+    private void OnCollisionEnter2D(Collision2D collision)
+    {
+        if (collision.gameObject.CompareTag("Player"))
+        {
+            GameController.Instance.conduit = transform;
+            GameController.Instance.player.isActiveDown = true;
+        }
+    }
+
+    private void OnCollisionExit2D(Collision2D collision)
+    {
+        if (collision.gameObject.CompareTag("Player") && GameController.Instance.conduit == transform)
+        {
+            GameController.Instance.conduit = null;
+            GameController.Instance.player.isActiveDown = false;
+        }
+    }
+}

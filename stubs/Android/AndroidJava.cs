@@ -1,0 +1,83 @@
+// Stand-in for Unity's Android bridge (AndroidJavaObject/Class/Proxy): no device or Android SDKs here; every call is recorded in AndroidJavaObject.calls and answers the default (false, 0, null) unless a test puts an answer in AndroidJavaObject.answers.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class AndroidJavaObject : IDisposable
+    {
+        // "new com.mi.ads.Main()", "com.yumi.Main.showBanner()", "com.unity3d.player.UnityPlayer.currentActivity", ...
+        public static readonly List<string> calls = new List<string>();
+
+        // Answers by "class.method" or "class.field", e.g. answers["tj.sdk.TTAd.Act.VideoReady"] = true.
+        public static readonly Dictionary<string, object> answers = new Dictionary<string, object>();
+
+        protected string className;
+
+        protected AndroidJavaObject()
+        {
+        }
+
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            this.className = className;
+            calls.Add("new " + Args(className, args));
+        }
+
+        T Answer<T>(string member, string call)
+        {
+            calls.Add(className + "." + call);
+            return answers.TryGetValue(className + "." + member, out var answer) ? (T)answer : default;
+        }
+
+        static string Args(string method, object[] args)
+        {
+            return method + "(" + string.Join(", ", args.Select(arg => arg ?? "null")) + ")";
+        }
+
+        public void Call(string methodName, params object[] args)
+        {
+            Answer<object>(methodName, Args(methodName, args));
+        }
+
+        public T Call<T>(string methodName, params object[] args)
+        {
+            return Answer<T>(methodName, Args(methodName, args));
+        }
+
+        public void CallStatic(string methodName, params object[] args)
+        {
+            Answer<object>(methodName, Args(methodName, args));
+        }
+
+        public T CallStatic<T>(string methodName, params object[] args)
+        {
+            return Answer<T>(methodName, Args(methodName, args));
+        }
+
+        public T GetStatic<T>(string fieldName)
+        {
+            return Answer<T>(fieldName, fieldName);
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className)
+        {
+            this.className = className;
+        }
+    }
+
+    public class AndroidJavaProxy
+    {
+        public AndroidJavaProxy(string javaInterface)
+        {
+        }
+    }
+}
