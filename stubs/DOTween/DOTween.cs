@@ -34,7 +34,7 @@ namespace DG.Tweening
         {
             if (!started) { started = true; Startup(); }
             elapsed = time;
-            bool done = duration <= 0 || loops >= 0 && time >= duration * loops;
+            bool done = duration <= 0 || loops >= 0 && time + 0.0001f >= duration * loops;
             int loop = done ? Math.Max(loops, 1) - 1 : (int)(time / duration);
             float t = done ? 1 : (time - loop * duration) / duration;
             if (loopType == LoopType.Yoyo && loop % 2 == 1) t = 1 - t;

@@ -48,7 +48,8 @@ namespace UnityEngine
         {
             for (int i = 0; i < frames; i++)
             {
-                foreach (var mb in Behaviours()) if (!mb.started) { mb.started = true; Call(mb, "Start", null); }
+                for (var fresh = Behaviours(false); fresh.Count > 0; fresh = Behaviours(false))
+                    foreach (var mb in fresh) { mb.started = true; Call(mb, "Start", null); }
                 foreach (var mb in Behaviours()) Call(mb, "FixedUpdate", null);
                 Physics2D.Step(Time.fixedDeltaTime);
                 foreach (var mb in Behaviours()) Call(mb, "Update", null);
@@ -63,13 +64,13 @@ namespace UnityEngine
             }
         }
 
-        static List<MonoBehaviour> Behaviours()
+        static List<MonoBehaviour> Behaviours(bool started = true)
         {
             var list = new List<MonoBehaviour>();
             foreach (var g in GameObject.all.ToArray())
                 if (g.activeInHierarchy)
                     foreach (var c in g.components)
-                        if (c is MonoBehaviour mb && mb.enabled && !mb.destroyed && mb.awoken) list.Add(mb);
+                        if (c is MonoBehaviour mb && mb.enabled && !mb.destroyed && mb.awoken && mb.started == started) list.Add(mb);
             return list;
         }
 
