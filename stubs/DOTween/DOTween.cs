@@ -151,7 +151,7 @@ namespace DG.Tweening
                 catch (Exception e)
                 {
                     t.killed = true;
-                    Debug.LogError(e);
+                    Host.LogException(e);
                 }
             }
             tweens.RemoveAll(t => t.killed);

@@ -31,6 +31,10 @@ namespace UnityEngine
             Application.openedUrls.Clear();
             Application.quitRequested = false;
             AudioSource.played.Clear();
+            AndroidJavaObject.calls.Clear();
+            AndroidJavaObject.answers.Clear();
+            TJReYunAPI.reports.Clear();
+            VELMENEX.IAP.Api.orders.Clear();
             Random.rng = new System.Random(1);
             Input.Clear();
             Time.frameCount = 0;
@@ -175,7 +179,7 @@ namespace UnityEngine
             return true;
         }
 
-        static void LogException(Exception e)
+        internal static void LogException(Exception e)
         {
             errors.Add(e.ToString());
             Console.Error.WriteLine(e);
