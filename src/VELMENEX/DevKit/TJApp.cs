@@ -1,40 +1,42 @@
 using UnityEngine;
 
-// In the global namespace: RateApp.cs names TJApp without `using VELMENEX.DevKit;`.
-public static class TJApp
+namespace VELMENEX.DevKit
 {
-    public interface IQuit
+    public static class TJApp
     {
-        void Quit();
-    }
-
-    public static string channel = "unknown";
-
-    // Set by VELMENEX.DevKit.TJIap.Api when the store is an IQuit (the Xiaomi game center).
-    internal static IQuit quit;
-
-    public static void ShowToast(string text)
-    {
-        if (Application.platform == RuntimePlatform.Android)
+        public interface IQuit
         {
-            using (var player = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
-            using (var toast = new AndroidJavaClass("android.widget.Toast"))
+            void Quit();
+        }
+
+        public static string channel = "unknown";
+
+        // Set by VELMENEX.DevKit.TJIap.Api when the store is an IQuit (the Xiaomi game center).
+        internal static IQuit quit;
+
+        public static void ShowToast(string text)
+        {
+            if (Application.platform == RuntimePlatform.Android)
             {
-                var activity = player.GetStatic<AndroidJavaObject>("currentActivity");
-                toast.CallStatic<AndroidJavaObject>("makeText", activity, text, 0)?.Call("show");
+                using (var player = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+                using (var toast = new AndroidJavaClass("android.widget.Toast"))
+                {
+                    var activity = player.GetStatic<AndroidJavaObject>("currentActivity");
+                    toast.CallStatic<AndroidJavaObject>("makeText", activity, text, 0)?.Call("show");
+                }
+            }
+            else
+            {
+                Debug.Log("Toast: " + text);
             }
         }
-        else
-        {
-            Debug.Log("Toast: " + text);
-        }
-    }
 
-    public static void Quit()
-    {
-        if (quit as Object != null)
-            quit.Quit();
-        else
-            Application.Quit();
+        public static void Quit()
+        {
+            if (quit as Object != null)
+                quit.Quit();
+            else
+                Application.Quit();
+        }
     }
 }
