@@ -1,4 +1,4 @@
-// Stand-in for Unity's Android bridge (AndroidJavaObject/Class/Proxy): no device or Android SDKs here; every call is recorded in AndroidJavaObject.calls and answers the default (false, 0, null) unless a test puts an answer in AndroidJavaObject.answers.
+// Stand-in for Unity's Android bridge (AndroidJavaObject/Class/Proxy): no device or Android SDKs here; every call is recorded in AndroidJavaObject.calls and answers the default (false, 0, null; a returned Java object is another recording object) unless a test puts an answer in AndroidJavaObject.answers.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,7 +28,9 @@ namespace UnityEngine
         T Answer<T>(string member, string call)
         {
             calls.Add(className + "." + call);
-            return answers.TryGetValue(className + "." + member, out var answer) ? (T)answer : default;
+            if (answers.TryGetValue(className + "." + member, out var answer)) return (T)answer;
+            // 设备返回的 Java 对象（Activity、Vibrator…）：同样只记录调用
+            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject { className = className + "." + member } : default;
         }
 
         static string Args(string method, object[] args)
