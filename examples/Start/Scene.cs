@@ -224,8 +224,8 @@ public static class Scene
         ui.rioMainPanel.skinPanel = Child<RioSkinPanel>("SkinPanel", ui.rioMainPanel.transform);
 
         Child<RioAudioManager>("Audio", s);
-        Child<RioAdsManager>("Ads", s);
         Child<VELMENEX.SDK.TJYumiAds.Manager>("TJDK", s);
+        Child<RioAdsManager>("Ads", s);
         root.SetActive(true);
     }
 }
