@@ -206,6 +206,7 @@ public class RioStorePanel : MonoBehaviour
                     CatRioUIManager.Instance.rioMainPanel.skinPanel.UnLockSkin(10);
                     storeDataStrs[btnId - 1] = "y";
                     gift10Btn.interactable = false;
+                    SaveData();
                     enterShop.dic.Add("10", "success");
                     TJGsa.Event(enterShop);
                 });
@@ -228,6 +229,7 @@ public class RioStorePanel : MonoBehaviour
                     PlayerPrefs.SetInt("RioCloseAd", 1);
                     storeDataStrs[btnId - 1] = "y";
                     gift18Btn.interactable = false;
+                    SaveData();
                     enterShop.dic.Add("18", "success");
                     TJGsa.Event(enterShop);
                 });
@@ -302,6 +304,7 @@ public class RioStorePanel : MonoBehaviour
                     VELMENEX.IAP.Api.Consume(p);
                 }
             }
+            SaveData();
         });
         Debug.Log("验证支付状态23" + TJApp.channel);
         TJIap.QueryAll(param1);

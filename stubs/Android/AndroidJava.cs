@@ -64,6 +64,10 @@ namespace UnityEngine
         public void Dispose()
         {
         }
+
+        // The Android side's UnityPlayer.UnitySendMessage: an SDK calls back into the game by object name.
+        public static void UnitySendMessage(string objectName, string methodName, string message) =>
+            GameObject.all.Find(g => g.name == objectName && g.activeInHierarchy)?.SendMessage(methodName, message);
     }
 
     public class AndroidJavaClass : AndroidJavaObject

@@ -131,6 +131,7 @@ namespace VELMENEX.SDK.TJXiaomiAd
 
         public override bool ADReady(TJAds.Param param, TJAds.Type type)
         {
+            if (jo == null) return false;
             switch (type)
             {
                 case TJAds.Type.banner:
