@@ -131,7 +131,6 @@ namespace VELMENEX.SDK.TJXiaomiAd
 
         public override bool ADReady(TJAds.Param param, TJAds.Type type)
         {
-            if (jo == null) return false;
             switch (type)
             {
                 case TJAds.Type.banner:
