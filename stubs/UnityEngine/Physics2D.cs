@@ -49,14 +49,14 @@ namespace UnityEngine
         public bool simulated { get; set; } = true;
         public float gravityScale { get; set; } = 1;
         [NonSerialized] internal bool hasMove;
-        [NonSerialized] internal Vector2 moveTarget;
+        [NonSerialized] internal Vector2 moveTarget, moveFrom;
 
         public Vector2 position
         {
             get => transform.position;
             set => transform.position = new Vector3(value.x, value.y, transform.position.z);
         }
-        public void MovePosition(Vector2 position) { moveTarget = position; hasMove = true; }
+        public void MovePosition(Vector2 position) { moveTarget = position; moveFrom = this.position; hasMove = true; }
 
         public int Cast(Vector2 direction, ContactFilter2D contactFilter, RaycastHit2D[] results, float distance)
         {
@@ -180,7 +180,8 @@ namespace UnityEngine
         {
             if (rb.bodyType == RigidbodyType2D.Static) { rb.hasMove = false; return; }
             Vector2 delta;
-            if (rb.hasMove) { rb.hasMove = false; delta = rb.moveTarget - rb.position; }
+            // 移动请求之后又直接设置了位置（瞬移）：瞬移为准，放弃这次移动
+            if (rb.hasMove) { rb.hasMove = false; delta = rb.position == rb.moveFrom ? rb.moveTarget - rb.position : Vector2.zero; }
             else
             {
                 if (rb.bodyType == RigidbodyType2D.Dynamic) rb.velocity += gravity * rb.gravityScale * dt;
