@@ -208,7 +208,7 @@ public static class Scene
         follow.target = player.transform;
         follow.sideCollider = Box("Side", cam.transform, -9, 0, 1, 30).transform;
         follow.rightSideCollider = Box("RightSide", cam.transform, 9, 0, 1, 30, trigger: true).transform;
-        follow.deathCollider = Box("Death", cam.transform, 0, -8, 60, 1, "Death", trigger: true).transform;
+        follow.deathCollider = Box("Death", cam.transform, 0, -8, 60, 0.2f, "Death", trigger: true).transform;
         controller.player = p;
         controller.mainCamera = cam.transform;
 
