@@ -89,7 +89,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => (T)(object)components.Find(c => c is T && !c.destroyed);
-        public Component GetComponent(Type type) => components.Find(c => type.IsInstanceOfType(c) && !c.destroyed);
         public T[] GetComponents<T>() => components.FindAll(c => c is T && !c.destroyed).ConvertAll(c => (T)(object)c).ToArray();
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -142,7 +141,6 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
@@ -164,7 +162,6 @@ namespace UnityEngine
                     Host.Call(mb, value ? "OnEnable" : "OnDisable", null);
             }
         }
-        public bool isActiveAndEnabled => enabled && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -183,7 +180,6 @@ namespace UnityEngine
             Host.Advance(co);
             return co;
         }
-        public void StopCoroutine(Coroutine co) { if (co != null) co.done = true; }
         public void StopAllCoroutines() { foreach (var co in Host.coroutines) if (co.owner == this) co.done = true; }
 
         public void Invoke(string methodName, float time) => StartCoroutine(InvokeLater(methodName, time));
@@ -192,8 +188,6 @@ namespace UnityEngine
             yield return new WaitForSeconds(time);
             Host.Call(this, methodName, null);
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }

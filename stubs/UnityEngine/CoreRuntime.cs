@@ -196,8 +196,8 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Space = 32, Alpha1 = 49, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Escape = 27
+        Alpha1 = 49, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow
     }
 
     public static class Input
@@ -231,7 +231,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { var s = message?.ToString() ?? "Null"; Host.logs.Add(s); Console.WriteLine(s); }
-        public static void LogWarning(object message) => Log(message);
         public static void LogError(object message) => Log(message);
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0) { }
     }
@@ -245,7 +244,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetString(string key, string value) => values[key] = value;
         public static void DeleteAll() => values.Clear();
-        public static void Save() { }
     }
 
     public static class Resources

@@ -1,10 +1,9 @@
 // Stand-in for Unity's Transform and RectTransform (position, rotation, scale, hierarchy): not the engine.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [SerializeField] Vector3 m_LocalPosition;
         [SerializeField] Quaternion m_LocalRotation = Quaternion.identity;
@@ -17,10 +16,7 @@ namespace UnityEngine
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
 
         public Transform parent { get => parentTf; set => SetParent(value, true); }
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public Transform Find(string n) => children.Find(c => c.name == n);
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         public Vector3 position
         {
