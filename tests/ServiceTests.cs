@@ -318,6 +318,19 @@ public class ServiceTests
         Assert.Empty(Host.errors);
     }
 
+    // A banner request reaches the Yumi SDK and runs the caller's 曝光 handler
+    [Fact]
+    public void Banner_ReachesYumiSdkAndRunsExposeHandler()
+    {
+        Start();
+        int exposed = 0;
+        var param = new TJAds.Param { place = TJAds.Place.TJADS_QP_EXIT };
+        param.cbi.Add(EventType.曝光, () => exposed++);
+        TJAds.ShowBanner(param);
+        Assert.Equal(1, exposed);
+        Assert.Equal(2, Count("com.yumi.Main.showBanner()"));
+    }
+
     // Coin packs and a paid gift through each store SDK, then the quit button
     [Theory]
     [InlineData(true, "com.mi.pay.Main.pay(6)", "com.mi.pay.Main.pay(10)")]
