@@ -331,6 +331,33 @@ public class ServiceTests
         Assert.Equal(2, Count("com.yumi.Main.showBanner()"));
     }
 
+    // TTAd behind the online switch initialises only once TJCfg's parameters arrive and say adOpen
+    [Fact]
+    public void TTAd_ShieldWaitsForOnlineParameters()
+    {
+        Scene.Build(RuntimePlatform.Android);
+        var root = Path.Combine(Path.GetTempPath(), "catmario-cfg-" + VELMENEX.Guid.New());
+        var url = new Uri(TJCfg.url);
+        var file = Path.Combine(root, url.Host, url.AbsolutePath.TrimStart('/'));
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        File.WriteAllText(file, "{\"adOpen\": true}");
+        var old = UnityWebRequest.webRoot;
+        UnityWebRequest.webRoot = root;
+        try
+        {
+            Tjdk().AddComponent<VELMENEX.SDK.TTAd.Manager>().shield = true;
+            Assert.DoesNotContain("tj.sdk.TTAd.Act.instance.Init()", AndroidJavaObject.calls);
+            Host.Step(2);
+            Assert.True(TJCfg.adOpen);
+            Assert.Contains("tj.sdk.TTAd.Act.instance.Init()", AndroidJavaObject.calls);
+        }
+        finally
+        {
+            UnityWebRequest.webRoot = old;
+            Directory.Delete(root, true);
+        }
+    }
+
     // Coin packs and a paid gift through each store SDK, then the quit button
     [Theory]
     [InlineData(true, "com.mi.pay.Main.pay(6)", "com.mi.pay.Main.pay(10)")]
