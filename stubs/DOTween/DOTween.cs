@@ -61,12 +61,8 @@ namespace DG.Tweening
             }
         }
 
-        public void Kill(bool complete = false)
-        {
-            if (killed) return;
-            if (complete && !this.complete && loops >= 0) Goto(duration * loops);
-            killed = true;
-        }
+        // src 只以 Kill() / Kill(false) 调用：停止，不跑完
+        public void Kill(bool complete = false) => killed = true;
     }
 
     public class Tweener : Tween
