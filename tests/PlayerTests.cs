@@ -440,6 +440,20 @@ public class PlayerTests
     }
 
     [Fact]
+    public void Pipe_DownAgainstItsSideStaysInLevel1()
+    {
+        var p = Start();
+        p.transform.position = new Vector3(15.6f, -3.6f);
+        Host.Press(KeyCode.RightArrow);
+        Host.Step(20);
+        Host.Press(KeyCode.DownArrow);
+        Host.Step(60);
+        Assert.False(p.isActiveDown);
+        Assert.DoesNotContain("conduit", AudioSource.played);
+        Assert.Equal(1, GameController.currentLevelId);
+    }
+
+    [Fact]
     public void Pipe_LeavingItTurnsDownOff()
     {
         var p = Start();
