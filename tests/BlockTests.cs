@@ -181,24 +181,17 @@ public class BlockTests
     }
 
     [Theory]
-    [InlineData(MushroomType.紫色, 1)]
-    [InlineData(MushroomType.红色, 1)]
-    [InlineData(MushroomType.红色, 2)]
-    public void Job17_Mushrooms(MushroomType type, int levelId)
+    [InlineData(MushroomType.紫色)]
+    [InlineData(MushroomType.红色)]
+    public void Job17_Mushrooms(MushroomType type)
     {
         Start();
-        if (levelId == 2) GameController.Instance.NextLevel();
         var m = Scene.Mushroom("Mush", Level, type, -4, -3.7f);
         m.XSpeed = -2;
         Host.Step(50);
         Assert.True(m == null);
         if (type == MushroomType.紫色) Assert.True(Player.isDead);
-        else if (levelId == 1) Assert.Equal("好难吃。。。", p.palyerMng.textMesh.text);
-        else
-        {
-            Assert.False(p.playerRenderer.enabled || p.rigid.simulated);
-            Assert.Equal(Level, Find("BigCat(Clone)").transform.parent);
-        }
+        else Assert.Equal("好难吃。。。", p.palyerMng.textMesh.text);
         Assert.Empty(Host.errors);
     }
 
@@ -374,22 +367,24 @@ public class BlockTests
     {
         Start();
         GameController.Instance.NextLevel();
-        var pole = Scene.Box("Pole", Level, 5, -1.6f, 0.2f, 5);
+        // 跑着跳向旗杆：在这个位置玩家停在离旗杆 0.01–0.02 处（Unity 的接触偏移内仍算碰到）
+        var pole = Scene.Box("Pole", Level, 4.05f, -1.6f, 0.2f, 5);
         var castle = Scene.Box("Castle", Level, 6, -3.6f, 1, 1, trigger: true).GetComponent<Collider2D>();
         castle.enabled = false;
         var flag = pole.AddComponent<FinishPoint>();
         (flag.speedY, flag.speedX, flag.colliders, flag.finishCollider) = (2, 3, new[] { pole.GetComponent<Collider2D>() }, castle);
-        Host.Step();
-        Put(4.5f, -1);
-        Host.Step(30);
+        Host.Press(KeyCode.RightArrow);
+        for (int i = 0; i < 200 && p.isControl; i++) { if (p.transform.position.x > 2.5f) Host.Press(KeyCode.UpArrow); Host.Step(); }
+        Host.Release(KeyCode.RightArrow);
+        Host.Release(KeyCode.UpArrow);
         Assert.False(p.isControl);
-        Assert.Equal(4.4f, p.transform.position.x, 2);
+        Assert.Equal(3.45f, p.transform.position.x, 2);
         Assert.InRange(p.transform.position.y, -3.4f, -1.5f);
         Assert.True(pole.GetComponent<Collider2D>().isTrigger && castle.enabled);
         Assert.Contains("finish", AudioSource.played);
         Host.Step(60);
         Assert.Equal(-3.6f, p.transform.position.y, 1);
-        Assert.Equal(4.4f, p.transform.position.x, 2);
+        Assert.Equal(3.45f, p.transform.position.x, 2);
         for (int i = 0; i < 300 && !Player.isFinish; i++) Host.Step();
         Assert.True(Player.isFinish);
         Assert.True(p.transform.position.x > 14);

@@ -107,7 +107,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        const float Eps = 0.005f, Skin = 0.01f;
+        const float Eps = 0.005f, Skin = 0.02f;
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
         static readonly int[] masks = new int[32];
         static Dictionary<(Collider2D, Collider2D), Pair> contacts = new Dictionary<(Collider2D, Collider2D), Pair>(new PairKey());
