@@ -15,9 +15,9 @@ public class BigPlayer : MonoBehaviour
     private void FixedUpdate()
     {
         if (Application.platform == RuntimePlatform.WindowsEditor)
-            GroundMove3();
-        else if (Application.platform == RuntimePlatform.IPhonePlayer)
             GroundMove2();
+        else if (Application.platform == RuntimePlatform.Android)
+            GroundMove3();
         if (transform.position.y < GameController.screenDownY - 5f)
         {
             Debug.Log("游戏结束");

@@ -26,8 +26,9 @@ public class EnemyA : MonoBehaviour
         contactFilter.useTriggers = false;
         contactFilter.SetLayerMask(Physics2D.GetLayerCollisionMask(gameObject.layer));
         contactFilter.useLayerMask = true;
-        SwitchDir((int)XSpeed);
+        SwitchDir(Math.Sign(XSpeed));
         SwitchCollider(true);
+        StartCoroutine(WaitTime());
     }
 
     private void Update()

@@ -8,7 +8,7 @@ public class EnemyPointBall : MonoBehaviour
     {
         if (collision.gameObject.CompareTag("Player")&& !isGet)
         {
-            isGet = false;
+            isGet = true;
             GameController.Instance.player.SwitchState(RioState.jump);
             GameController.Instance.player.isJump = true;
             GameController.Instance.player.isGround = false;

@@ -141,6 +141,7 @@ public class EnemyRobot : MonoBehaviour
                 return;
             }
 
+            isGet = true;
             isMove = false;
             rigid.velocity = Vector2.zero;
             player.isCheckGround = false;

@@ -238,8 +238,6 @@ public class Level1Ask : MonoBehaviour
                         {
                             return;
                         }
-                        GameController.Instance.Coin++;
-                        RioGamePanel.getCoinNum++;
                         int count = collider2d.Cast(-transform.up, contactFilter, hitBuffer, 0.02f);
                         hitBufferList.Clear();
                         for (int i = 0; i < count; i++)
@@ -262,6 +260,8 @@ public class Level1Ask : MonoBehaviour
                                         Debug.DrawRay(hitBufferList[i].point, hitBufferList[i].normal, Color.red, 10f);
 
                                         isGet = true;
+                                        GameController.Instance.Coin++;
+                                        RioGamePanel.getCoinNum++;
                                         collider2d.isTrigger = false;
                                         playerScript.isTrigger = true;
                                         playerScript.rigid.velocity = new Vector2(playerScript.rigid.velocity.x, -playerScript.rigid.velocity.y);
@@ -453,8 +453,6 @@ public class Level1Ask : MonoBehaviour
                         {
                             return;
                         }
-                        GameController.Instance.Coin++;
-                        RioGamePanel.getCoinNum++;
                         int count3 = collider2d.Cast(-transform.up, contactFilter, hitBuffer, 0.02f);
                         hitBufferList.Clear();
                         for (int i = 0; i < count3; i++)
@@ -477,6 +475,8 @@ public class Level1Ask : MonoBehaviour
                                         Debug.DrawRay(hitBufferList[i].point, hitBufferList[i].normal, Color.red, 10f);
 
                                         isGet = true;
+                                        GameController.Instance.Coin++;
+                                        RioGamePanel.getCoinNum++;
                                         collider2d.isTrigger = false;
                                         playerScript.isTrigger = true;
                                         playerScript.rigid.velocity = new Vector2(playerScript.rigid.velocity.x, -playerScript.rigid.velocity.y);

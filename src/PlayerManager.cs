@@ -81,6 +81,7 @@ public class PlayerManager : MonoBehaviour
     {
         textMesh.text = content;
         textMesh.gameObject.SetActive(true);
+        StopAllCoroutines();
         StartCoroutine(HideTextMesh());
     }
     IEnumerator HideTextMesh()

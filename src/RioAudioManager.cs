@@ -39,7 +39,7 @@ public class RioAudioManager : MonoBehaviour
     //Resources/Audio 下的音效，没有时用同名空白音效
     private AudioClip LoadClip(string clipName)
     {
-        return Resources.Load<AudioClip>("Audio/" + clipName) ?? new AudioClip { name = clipName };
+        return Resources.Load<AudioClip>("Audio/" + clipName) ?? AudioClip.Create(clipName, 1, 1, 44100, false);
     }
 
     public void PlayerPlayAudio(AudioClip clip)

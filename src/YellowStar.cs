@@ -108,6 +108,7 @@ public class YellowStar : MonoBehaviour
                 Debug.Log("法线X:" + normal);
                 spriteRenderer.flipX = !spriteRenderer.flipX;
                 XSpeed *= -1;
+                break;
             }
         }
     }

@@ -459,13 +459,16 @@ public class BlockTests
         Assert.Equal("askUsed", ask.GetComponent<SpriteRenderer>().sprite.name);
     }
 
-    [Fact]
-    public void HiddenBlockStaysHiddenWhenFallenThrough()
+    [Theory]
+    [InlineData(AskType.隐藏一个毒蘑菇)]
+    [InlineData(AskType.隐藏金币)]
+    [InlineData(AskType.隐藏金币与触发器)]
+    public void HiddenBlockStaysHiddenWhenFallenThrough(AskType type)
     {
         Start();
         var g = Scene.Box("Ask", Level, -3, -2.6f);
         var ask = g.AddComponent<Level1Ask>();
-        ask.Type = AskType.隐藏一个毒蘑菇;
+        ask.Type = type;
         Host.Step();
         Put(-3, -1);
         Host.Step(40);
@@ -473,6 +476,8 @@ public class BlockTests
         Assert.True(g.GetComponent<Collider2D>().isTrigger);
         Assert.False(g.GetComponent<SpriteRenderer>().enabled);
         Assert.Null(Find("PurpleMush(Clone)"));
+        Assert.Equal(0, GameController.Instance.Coin);
+        Assert.Equal(0, RioGamePanel.getCoinNum);
     }
 
     [Fact]

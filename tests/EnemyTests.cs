@@ -79,6 +79,18 @@ public class EnemyTests
         Assert.Empty(Host.errors);
     }
 
+    // 站在第 11 层（Ground）上、没碰到别的东西的敌人也会走
+    [Fact]
+    public void EnemyA_WalksOnTheGroundLayer()
+    {
+        Start(out var hold);
+        Scene.Box("Floor", hold, -2, -2, 4, 0.5f, "Ground", Scene.EnemyLayer);
+        var e = Scene.EnemyA("EnemyA", hold, -2, -1.4f);
+        hold.gameObject.SetActive(true);
+        Host.Step(30);
+        Assert.True(e.transform.position.x < -2.3f);
+    }
+
     [Fact]
     public void Job25_EnemyCat()
     {
@@ -251,6 +263,7 @@ public class EnemyTests
         Assert.Same(robot.robotSprites[0], sr.sprite);
         Assert.True(P.rigid.velocity.x > 7);
         Host.Step(100);
+        Assert.Single(Host.logs, l => l.StartsWith("机器人：")); // 抓住一次，落回机器人身上不再重抓
         Assert.True(P.isControl);
         Assert.False(P.isRobotThrow);
         Assert.Equal(type == EnemyRobot.RobotType.扔旗杆, flag == null);

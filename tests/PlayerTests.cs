@@ -362,7 +362,7 @@ public class PlayerTests
     [Fact]
     public void Job13_BigCat()
     {
-        var p = Start();
+        var p = Start(RuntimePlatform.Android); // 屏幕按钮移动大猫
         GameController.Instance.NextLevel();
         Host.Step();
         Scene.Mushroom("RedMush", Level, MushroomType.红色, -4.5f, -3.7f).XSpeed = -2;

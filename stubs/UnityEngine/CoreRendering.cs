@@ -57,7 +57,11 @@ namespace UnityEngine
         }
     }
 
-    public class AudioClip : Object { }
+    public sealed class AudioClip : Object
+    {
+        AudioClip() { }
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new AudioClip { name = name };
+    }
 
     public class AudioSource : Behaviour
     {
