@@ -32,12 +32,12 @@ public class BannerCtr : MonoBehaviour
         if (!PlayerPrefs.HasKey("BannerDay"))
         {
             SetBannerCount(0);
-            PlayerPrefs.SetString("BannerDay",DateTime.Now.Day.ToString());
+            PlayerPrefs.SetString("BannerDay",DateTime.Now.ToString("yyyy-MM-dd"));
         }
-        if (!DateTime.Now.Day.ToString().Equals(PlayerPrefs.GetString("BannerDay", "0")))
+        if (!DateTime.Now.ToString("yyyy-MM-dd").Equals(PlayerPrefs.GetString("BannerDay", "0")))
         {
             SetBannerCount(0);
-            PlayerPrefs.SetString("BannerDay",DateTime.Now.Day.ToString());
+            PlayerPrefs.SetString("BannerDay",DateTime.Now.ToString("yyyy-MM-dd"));
         }
     }
 

@@ -129,6 +129,8 @@ public class P104 : MonoBehaviour
         var next = promoList.Load(false);
         if (next != null)
         {
+            promoList.Unload(promoItem.data);
+            showing.Remove(promoItem);
             promoItem.data = next;
             promoItem.onClick = delegate (PromoItem item)
             {

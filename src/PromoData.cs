@@ -6,7 +6,7 @@ using UnityEngine.Networking;
 
 public class PromoData
 {
-    private static List<Action<List<PromoData>>> callbackList = new List<Action<List<PromoData>>>();
+    private static List<KeyValuePair<string, Action<List<PromoData>>>> callbackList = new List<KeyValuePair<string, Action<List<PromoData>>>>();
 
     private static UnityWebRequest uwr;
 
@@ -56,29 +56,29 @@ public class PromoData
     {
         if (callback != null)
         {
-            callbackList.Add(callback);
+            callbackList.Add(new KeyValuePair<string, Action<List<PromoData>>>(style, callback));
         }
         Action<string> getList = delegate(string json)
         {
-            List<PromoData> list = new List<PromoData>();
             if (json != null)
             {
                 List<PromoData> list2 = JsonConvert.DeserializeObject<List<PromoData>>(json);
-                if (list2 != null)
+                foreach (KeyValuePair<string, Action<List<PromoData>>> callback2 in callbackList)
                 {
-                    foreach (PromoData item in list2)
+                    List<PromoData> list = new List<PromoData>();
+                    if (list2 != null)
                     {
-                        if (style == null || item.promoStyle == null || !item.promoStyle.ContainsKey(style) || item.promoStyle[style])
+                        foreach (PromoData item in list2)
                         {
-                            list.Add(item);
+                            if (callback2.Key == null || item.promoStyle == null || !item.promoStyle.ContainsKey(callback2.Key) || item.promoStyle[callback2.Key])
+                            {
+                                list.Add(item);
+                            }
                         }
                     }
-                }
-                foreach (Action<List<PromoData>> callback2 in callbackList)
-                {
                     try
                     {
-                        callback2(list);
+                        callback2.Value(list);
                     }
                     catch (Exception)
                     {

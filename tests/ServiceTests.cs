@@ -134,6 +134,21 @@ public class ServiceTests
         Assert.Empty(Host.errors);
     }
 
+    // On Android the purchase toast is made on the activity's UI thread
+    [Fact]
+    public void Job36_Store_ToastOnTheUiThread()
+    {
+        Start(RuntimePlatform.Android);
+        var s = Store();
+        var order = new VELMENEX.IAP.Param();
+        order.product.name = "金币1000纯净模式新皮肤";
+        VELMENEX.IAP.Api.orders.Add(order);
+        s.ResetStoreState();
+        var calls = AndroidJavaObject.calls;
+        int ui = calls.IndexOf("com.unity3d.player.UnityPlayer.currentActivity.runOnUiThread(UnityEngine.AndroidJavaRunnable)");
+        Assert.True(ui >= 0 && ui < calls.FindIndex(c => c.StartsWith("android.widget.Toast.makeText(")));
+    }
+
     [Fact]
     public void Job37_BannerCtr()
     {
@@ -142,7 +157,7 @@ public class ServiceTests
         PlayerPrefs.SetInt("BannerCount", 5);
         Host.Step(); // RioAdsManager starts the banner control
         Assert.Equal(0, BannerCtr.Instance.GetBannerCount());
-        Assert.Equal(DateTime.Now.Day.ToString(), PlayerPrefs.GetString("BannerDay"));
+        Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd"), PlayerPrefs.GetString("BannerDay"));
         Host.Step(3000); // a minute
         int shown = Count("com.yumi.Main.showBanner()");
         BannerCtr.Instance.ShowBanner();
@@ -180,6 +195,19 @@ public class ServiceTests
             File.WriteAllBytes(Path.Combine(site, "png/ic1.png"), png);
             File.WriteAllBytes(Path.Combine(site, "png/ic2.png"), png);
 
+            // A list panel: both items, each with its own icon and title
+            P106 List(Transform parent)
+            {
+                var list = Scene.Child<P106>("P106", parent);
+                list.layout = Scene.Child<RectTransform>("Layout", list.transform);
+                var prefab = Scene.Child<PromoItem>("ItemPrefab", Scene.prefabs);
+                prefab.iconImage = Scene.Child<Image>("Icon", prefab.transform);
+                prefab.nameText = Scene.Child<Text>("Name", prefab.transform);
+                list.prefab = prefab.gameObject;
+                return list;
+            }
+            string[] Titles(P106 list) => list.layout.GetComponentsInChildren<Text>().Select(t => t.text).OrderBy(t => t).ToArray();
+
             var holder = new GameObject("Promo");
             holder.SetActive(false);
             var p101 = Scene.Child<P101>("P101", holder.transform);
@@ -188,11 +216,13 @@ public class ServiceTests
             item.nameText = Scene.Child<Text>("Name", item.transform);
             item.flag2 = new GameObject("Hot");
             item.flag2.SetActive(false);
+            var first = List(holder.transform); // asks in the same frame as P101, before the config is there
             holder.SetActive(true);
             Host.Step(3);
 
             Assert.True(p101.gameObject.activeSelf);
             Assert.Equal("Cat Run", item.nameText.text); // "Dog Jump" is not for P101
+            Assert.Equal(new[] { "Cat Run", "Dog Jump" }, Titles(first));
             Assert.Equal(8, item.iconImage.sprite.texture.width);
             Assert.True(item.flag2.activeSelf);
             var what = TJReYunAPI.reports.Select(r => r["what"]).ToList();
@@ -204,22 +234,16 @@ public class ServiceTests
             Assert.Contains("tj.tools.App.StartUri(market://details?id=com.cat.run, com.store)", AndroidJavaObject.calls);
             Assert.Equal("[global-icon]-icon{ic1}-event{Open}", LastEvent());
 
-            // A list panel started once the config is there (started in the same frame it gets P101's filter)
+            // A list panel started once the config is there
             var later = new GameObject("Later");
             later.SetActive(false);
-            var p106 = Scene.Child<P106>("P106", later.transform);
-            p106.layout = Scene.Child<RectTransform>("Layout", p106.transform);
-            var prefab = Scene.Child<PromoItem>("ItemPrefab", Scene.prefabs);
-            prefab.iconImage = Scene.Child<Image>("Icon", prefab.transform);
-            prefab.nameText = Scene.Child<Text>("Name", prefab.transform);
-            p106.prefab = prefab.gameObject;
+            var p106 = List(later.transform);
             var open = Scene.Child<PromoOpen>("Open", later.transform);
             open.target = p106.gameObject;
             later.SetActive(true);
             Host.Step(3);
 
-            var titles = p106.layout.GetComponentsInChildren<Text>().Select(t => t.text).OrderBy(t => t);
-            Assert.Equal(new[] { "Cat Run", "Dog Jump" }, titles);
+            Assert.Equal(new[] { "Cat Run", "Dog Jump" }, Titles(p106));
             p106.OnClose();
             Assert.False(p106.gameObject.activeSelf);
             open.OnClick();
@@ -323,7 +347,8 @@ public class ServiceTests
         Assert.Empty(Host.errors);
     }
 
-    // TTAd behind the online switch initialises only once TJCfg's parameters arrive and say adOpen
+    // TTAd behind the online switch initialises only once TJCfg's parameters arrive and say adOpen;
+    // an error page is no parameters, and the next waiter asks again
     [Fact]
     public void TTAd_ShieldWaitsForOnlineParameters()
     {
@@ -332,14 +357,20 @@ public class ServiceTests
         var url = new Uri(TJCfg.url);
         var file = Path.Combine(root, url.Host, url.AbsolutePath.TrimStart('/'));
         Directory.CreateDirectory(Path.GetDirectoryName(file));
-        File.WriteAllText(file, "{\"adOpen\": true}");
+        File.WriteAllText(file, "<html>502 Bad Gateway</html>");
         var old = UnityWebRequest.webRoot;
         UnityWebRequest.webRoot = root;
         try
         {
             Tjdk().AddComponent<VELMENEX.SDK.TTAd.Manager>().shield = true;
-            Assert.DoesNotContain("tj.sdk.TTAd.Act.instance.Init()", AndroidJavaObject.calls);
             Host.Step(2);
+            Assert.DoesNotContain("tj.sdk.TTAd.Act.instance.Init()", AndroidJavaObject.calls);
+            Assert.Empty(Host.errors);
+            File.WriteAllText(file, "{\"adOpen\": true}");
+            bool ran = false;
+            TJCfg.WaitForData(() => ran = true);
+            Host.Step(2);
+            Assert.True(ran);
             Assert.Contains("tj.sdk.TTAd.Act.instance.Init()", AndroidJavaObject.calls);
         }
         finally

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Android bridge (AndroidJavaObject/Class/Proxy): no device or Android SDKs here; every call is recorded in AndroidJavaObject.calls and answers the default (false, 0, null; a returned Java object is another recording object) unless a test puts an answer in AndroidJavaObject.answers.
+// Stand-in for Unity's Android bridge (AndroidJavaObject/Class/Proxy): no device or Android SDKs here; every call is recorded in AndroidJavaObject.calls and answers the default (false, 0, null; a returned Java object is another recording object) unless a test puts an answer in AndroidJavaObject.answers; a Runnable handed over (runOnUiThread) runs at once.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,6 +41,7 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args)
         {
             Answer<object>(methodName, Args(methodName, args));
+            foreach (var run in args.OfType<AndroidJavaRunnable>()) run();
         }
 
         public T Call<T>(string methodName, params object[] args)
@@ -79,6 +80,9 @@ namespace UnityEngine
             this.className = className;
         }
     }
+
+    // Unity 交给 Java 端的 java.lang.Runnable
+    public delegate void AndroidJavaRunnable();
 
     public class AndroidJavaProxy
     {

@@ -19,10 +19,14 @@ namespace VELMENEX.DevKit
             if (Application.platform == RuntimePlatform.Android)
             {
                 using (var player = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
-                using (var toast = new AndroidJavaClass("android.widget.Toast"))
                 {
                     var activity = player.GetStatic<AndroidJavaObject>("currentActivity");
-                    toast.CallStatic<AndroidJavaObject>("makeText", activity, text, 0)?.Call("show");
+                    // Toast 只能在界面线程上建
+                    activity.Call("runOnUiThread", new AndroidJavaRunnable(() =>
+                    {
+                        using (var toast = new AndroidJavaClass("android.widget.Toast"))
+                            toast.CallStatic<AndroidJavaObject>("makeText", activity, text, 0)?.Call("show");
+                    }));
                 }
             }
             else

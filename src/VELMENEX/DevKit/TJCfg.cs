@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine.Networking;
 
@@ -30,8 +31,16 @@ namespace VELMENEX.DevKit
             UnityWebRequestHelper.Get(url, (UnityWebRequest req) =>
             {
                 string text = req.downloadHandler.text;
+                requested = false; // 没拿到参数时，下一个等待者重新请求
                 if (string.IsNullOrEmpty(text)) return;
-                data = JObject.Parse(text);
+                try
+                {
+                    data = JObject.Parse(text);
+                }
+                catch (JsonReaderException)
+                {
+                    return;
+                }
                 var callbacks = waiting.ToArray();
                 waiting.Clear();
                 foreach (var cb in callbacks)
