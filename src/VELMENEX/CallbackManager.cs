@@ -21,26 +21,26 @@ namespace VELMENEX
 
 		private void ExternCallback(string msg)
 		{
-			string[] array = msg.Split('|');
-			string text = array[0];
-			string text2 = array[1];
-			string text3 = array[2];
-			Debug.Log("ExternCallback = " + text + " - " + text2 + " - " + text3);
-			if (string.IsNullOrEmpty(text3))
+			string[] parts = msg.Split('|');
+			string guid = parts[0];
+			string eventName = parts[1];
+			string arg = parts[2];
+			Debug.Log("ExternCallback = " + guid + " - " + eventName + " - " + arg);
+			if (string.IsNullOrEmpty(arg))
 			{
-				Get(text).Run(System.Enum.Parse(typeof(EventType), text2));
+				Get(guid).Run(System.Enum.Parse(typeof(EventType), eventName));
 			}
 			else
 			{
-				Get(text).Run<string>(System.Enum.Parse(typeof(EventType), text2), text3);
+				Get(guid).Run<string>(System.Enum.Parse(typeof(EventType), eventName), arg);
 			}
 		}
 
 		public static string Set(CallbackInfo cbi)
 		{
-			string text = Guid.New();
-			callbacks[text] = cbi;
-			return text;
+			string guid = Guid.New();
+			callbacks[guid] = cbi;
+			return guid;
 		}
 
 		public static CallbackInfo Get(string guid)
