@@ -20,7 +20,7 @@ public class P106 : MonoBehaviour
 
     private void Start()
     {
-        base.gameObject.SetActive(false);
+        gameObject.SetActive(false);
         PromoList.Get(style, delegate(PromoList list)
         {
             if (promoList == null)
@@ -30,17 +30,17 @@ public class P106 : MonoBehaviour
             if (promoList.count > 0)
             {
                 PromoData.ReportStart(style);
-                base.gameObject.SetActive(true);
+                gameObject.SetActive(true);
                 for (int i = 0; i < promoList.count; i++)
                 {
-                    GameObject gameObject = Object.Instantiate(prefab);
-                    gameObject.transform.SetParent(layout, false);
-                    gameObject.SetActive(true);
-                    PromoItem component = gameObject.GetComponent<PromoItem>();
-                    if (component != null)
+                    GameObject go = Object.Instantiate(prefab);
+                    go.transform.SetParent(layout, false);
+                    go.SetActive(true);
+                    PromoItem item = go.GetComponent<PromoItem>();
+                    if (item != null)
                     {
-                        itemList.Add(component);
-                        component.style = style;
+                        itemList.Add(item);
+                        item.style = style;
                     }
                 }
                 foreach (PromoItem item in itemList)
@@ -50,7 +50,7 @@ public class P106 : MonoBehaviour
             }
             else
             {
-                Object.Destroy(base.gameObject);
+                Object.Destroy(gameObject);
             }
         });
     }
@@ -73,6 +73,6 @@ public class P106 : MonoBehaviour
 
     public void OnClose()
     {
-        base.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 }

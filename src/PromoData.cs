@@ -62,15 +62,15 @@ public class PromoData
         {
             if (json != null)
             {
-                List<PromoData> list2 = JsonConvert.DeserializeObject<List<PromoData>>(json);
-                foreach (KeyValuePair<string, Action<List<PromoData>>> callback2 in callbackList)
+                List<PromoData> all = JsonConvert.DeserializeObject<List<PromoData>>(json);
+                foreach (KeyValuePair<string, Action<List<PromoData>>> waiting in callbackList)
                 {
                     List<PromoData> list = new List<PromoData>();
-                    if (list2 != null)
+                    if (all != null)
                     {
-                        foreach (PromoData item in list2)
+                        foreach (PromoData item in all)
                         {
-                            if (callback2.Key == null || item.promoStyle == null || !item.promoStyle.ContainsKey(callback2.Key) || item.promoStyle[callback2.Key])
+                            if (waiting.Key == null || item.promoStyle == null || !item.promoStyle.ContainsKey(waiting.Key) || item.promoStyle[waiting.Key])
                             {
                                 list.Add(item);
                             }
@@ -78,7 +78,7 @@ public class PromoData
                     }
                     try
                     {
-                        callback2.Value(list);
+                        waiting.Value(list);
                     }
                     catch (Exception)
                     {
@@ -184,10 +184,7 @@ public class PromoData
     {
         if (iconList.Length != 0)
         {
-            float value = UnityEngine.Random.value;
-            float num = (float)iconList.Length * value;
-            num = Mathf.Floor(num);
-            iconMD5 = iconList[(int)num];
+            iconMD5 = iconList[(int)Mathf.Floor(iconList.Length * UnityEngine.Random.value)];
         }
         else
         {

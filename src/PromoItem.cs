@@ -46,34 +46,34 @@ public class PromoItem : MonoBehaviour
     {
         if (flag1 != null)
         {
-            flag1.SetActive(value: false);
+            flag1.SetActive(false);
         }
         if (flag2 != null)
         {
-            flag2.SetActive(value: false);
+            flag2.SetActive(false);
         }
         if (flag3 != null)
         {
-            flag3.SetActive(value: false);
+            flag3.SetActive(false);
         }
         switch (data.tag)
         {
         case 1:
             if (flag1 != null)
             {
-                flag1.SetActive(value: true);
+                flag1.SetActive(true);
             }
             break;
         case 2:
             if (flag2 != null)
             {
-                flag2.SetActive(value: true);
+                flag2.SetActive(true);
             }
             break;
         case 3:
             if (flag3 != null)
             {
-                flag3.SetActive(value: true);
+                flag3.SetActive(true);
             }
             break;
         }

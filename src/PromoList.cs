@@ -14,8 +14,7 @@ public class PromoList
         {
             return;
         }
-        int num = datas.IndexOf(data);
-        if (num < 0)
+        if (datas.IndexOf(data) < 0)
         {
             datas.Add(data);
         }
@@ -27,10 +26,10 @@ public class PromoList
         {
             return;
         }
-        int num = datas.IndexOf(data);
-        if (num >= 0)
+        int index = datas.IndexOf(data);
+        if (index >= 0)
         {
-            datas.RemoveAt(num);
+            datas.RemoveAt(index);
         }
     }
 
@@ -39,23 +38,23 @@ public class PromoList
     public PromoData Load(bool reuse = false)
     {
         PromoData promoData = null;
-        List<PromoData> list = new List<PromoData>();
+        List<PromoData> unloaded = new List<PromoData>();
         foreach (PromoData data in datas)
         {
             if (loaded.IndexOf(data) < 0)
             {
-                list.Add(data);
+                unloaded.Add(data);
             }
         }
-        if (list.Count > 0)
+        if (unloaded.Count > 0)
         {
-            List<float> list2 = new List<float>();
-            foreach (PromoData item in list)
+            List<float> weights = new List<float>();
+            foreach (PromoData item in unloaded)
             {
-                list2.Add(item.weight);
+                weights.Add(item.weight);
             }
-            int index = Random(list2.ToArray());
-            promoData = list[index];
+            int index = Random(weights.ToArray());
+            promoData = unloaded[index];
         }
         if (promoData != null)
         {
@@ -74,10 +73,10 @@ public class PromoList
         {
             return;
         }
-        int num = loaded.IndexOf(data);
-        if (num >= 0)
+        int index = loaded.IndexOf(data);
+        if (index >= 0)
         {
-            loaded.RemoveAt(num);
+            loaded.RemoveAt(index);
         }
     }
 
@@ -85,19 +84,19 @@ public class PromoList
     {
         if (ratios != null)
         {
-            float num = 0f;
-            float num2 = 0f;
-            foreach (float num3 in ratios)
+            float total = 0f;
+            float sum = 0f;
+            foreach (float ratio in ratios)
             {
-                num += num3;
+                total += ratio;
             }
-            float num4 = UnityEngine.Random.value * num;
-            for (int j = 0; j < ratios.Length; j++)
+            float pick = UnityEngine.Random.value * total;
+            for (int i = 0; i < ratios.Length; i++)
             {
-                num2 += ratios[j];
-                if (num2 > num4)
+                sum += ratios[i];
+                if (sum > pick)
                 {
-                    return j;
+                    return i;
                 }
             }
         }
@@ -106,10 +105,10 @@ public class PromoList
 
     public static void Get(string style = null, Action<PromoList> callback = null)
     {
-        PromoData.LoadList(style, delegate(List<PromoData> list_)
+        PromoData.LoadList(style, delegate(List<PromoData> list)
         {
             PromoList promoList = new PromoList();
-            foreach (PromoData item in list_)
+            foreach (PromoData item in list)
             {
                 promoList.Add(item);
             }

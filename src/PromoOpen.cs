@@ -6,6 +6,6 @@ public class PromoOpen : MonoBehaviour
 
     public void OnClick()
     {
-        target.SetActive(value: true);
+        target.SetActive(true);
     }
 }
