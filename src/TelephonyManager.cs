@@ -10,14 +10,11 @@ public class TelephonyManager
 
     public TelephonyManager()
     {
-        telephonyManager = currentActivity.Call<AndroidJavaObject>("getSystemService", new object[1]
-        {
-            "phone"
-        });
+        telephonyManager = currentActivity.Call<AndroidJavaObject>("getSystemService", "phone");
     }
 
     public string getDeviceId()
     {
-        return telephonyManager.Call<string>("getDeviceId", new object[0]);
+        return telephonyManager.Call<string>("getDeviceId");
     }
 }

@@ -175,7 +175,7 @@ namespace VELMENEX.SDK.TorchAd
 
         bool InsertReady()
         {
-            return (bool)jo.Call<bool>("InsertReady");
+            return jo.Call<bool>("InsertReady");
         }
 
         void ShowInsert(CallbackInfo cbi)
@@ -192,7 +192,7 @@ namespace VELMENEX.SDK.TorchAd
 
         bool VideoReady()
         {
-            return (bool)jo.Call<bool>("VideoReady");
+            return jo.Call<bool>("VideoReady");
         }
     }
 }
