@@ -65,7 +65,7 @@ public class RioStorePanel : MonoBehaviour
             storeData = "n,n,n";
         }
 
-        storeDataStrs = storeData.Split(new[] { ',' });
+        storeDataStrs = storeData.Split(',');
     }
 
     private void CoinPanelBtnClick()
@@ -94,86 +94,86 @@ public class RioStorePanel : MonoBehaviour
         }
     }
 
-    public void CoinBtnClick(int btnId)
+    public void CoinBtnClick(int price)
     {
-        var param1 = new TJIap.Param();
-        TJGsa.Param enterShop = new TJGsa.Param();
-        enterShop.id = "store_coin" + btnId;
-        switch (btnId)
+        var param = new TJIap.Param();
+        TJGsa.Param purchaseEvent = new TJGsa.Param();
+        purchaseEvent.id = "store_coin" + price;
+        switch (price)
         {
             case 1:
-                param1.product.price = 1f;
-                param1.product.name = "金币100";
-                param1.product.description = "金币100";
-                param1.cbi.Add(EventType.发放奖励, () =>
+                param.product.price = 1f;
+                param.product.name = "金币100";
+                param.product.description = "金币100";
+                param.cbi.Add(EventType.发放奖励, () =>
                 {
                     DOTween.To(() => GameController.Instance.Coin, (x) => GameController.Instance.Coin = x,
                         GameController.Instance.Coin + 100, 0.5f);
-                    enterShop.dic.Add("1", "success");
-                    TJGsa.Event(enterShop);
+                    purchaseEvent.dic.Add("1", "success");
+                    TJGsa.Event(purchaseEvent);
                 });
-                param1.cbi.Add(EventType.不发奖励, () =>
+                param.cbi.Add(EventType.不发奖励, () =>
                 {
-                    enterShop.dic.Add("1", "fail");
-                    TJGsa.Event(enterShop);
+                    purchaseEvent.dic.Add("1", "fail");
+                    TJGsa.Event(purchaseEvent);
                 });
                 break;
             case 6:
-                param1.product.price = 6f;
-                param1.product.name = "金币700";
-                param1.product.description = "金币700";
-                param1.cbi.Add(EventType.发放奖励, () =>
+                param.product.price = 6f;
+                param.product.name = "金币700";
+                param.product.description = "金币700";
+                param.cbi.Add(EventType.发放奖励, () =>
                 {
                     DOTween.To(() => GameController.Instance.Coin, (x) => GameController.Instance.Coin = x,
                         GameController.Instance.Coin + 700, 0.5f);
-                    enterShop.dic.Add("6", "success");
-                    TJGsa.Event(enterShop);
+                    purchaseEvent.dic.Add("6", "success");
+                    TJGsa.Event(purchaseEvent);
                 });
-                param1.cbi.Add(EventType.不发奖励, () =>
+                param.cbi.Add(EventType.不发奖励, () =>
                 {
-                    enterShop.dic.Add("6", "fail");
-                    TJGsa.Event(enterShop);
+                    purchaseEvent.dic.Add("6", "fail");
+                    TJGsa.Event(purchaseEvent);
                 });
                 break;
             case 12:
-                param1.product.price = 12f;
-                param1.product.name = "金币1500";
-                param1.product.description = "金币1500";
-                param1.cbi.Add(EventType.发放奖励, () =>
+                param.product.price = 12f;
+                param.product.name = "金币1500";
+                param.product.description = "金币1500";
+                param.cbi.Add(EventType.发放奖励, () =>
                 {
                     DOTween.To(() => GameController.Instance.Coin, (x) => GameController.Instance.Coin = x,
                         GameController.Instance.Coin + 1500, 0.5f);
-                    enterShop.dic.Add("12", "success");
-                    TJGsa.Event(enterShop);
+                    purchaseEvent.dic.Add("12", "success");
+                    TJGsa.Event(purchaseEvent);
                 });
-                param1.cbi.Add(EventType.不发奖励, () =>
+                param.cbi.Add(EventType.不发奖励, () =>
                 {
 
-                    enterShop.dic.Add("12", "fail");
-                    TJGsa.Event(enterShop);
+                    purchaseEvent.dic.Add("12", "fail");
+                    TJGsa.Event(purchaseEvent);
                 });
                 break;
             case 30:
-                param1.product.price = 30f;
-                param1.product.name = "金币3800";
-                param1.product.description = "金币3800";
-                param1.cbi.Add(EventType.发放奖励, () =>
+                param.product.price = 30f;
+                param.product.name = "金币3800";
+                param.product.description = "金币3800";
+                param.cbi.Add(EventType.发放奖励, () =>
                 {
                     DOTween.To(() => GameController.Instance.Coin, (x) => GameController.Instance.Coin = x,
                         GameController.Instance.Coin + 3800, 0.5f);
-                    enterShop.dic.Add("30", "success");
-                    TJGsa.Event(enterShop);
+                    purchaseEvent.dic.Add("30", "success");
+                    TJGsa.Event(purchaseEvent);
                 });
-                param1.cbi.Add(EventType.不发奖励, () =>
+                param.cbi.Add(EventType.不发奖励, () =>
                 {
 
-                    enterShop.dic.Add("30", "fail");
-                    TJGsa.Event(enterShop);
+                    purchaseEvent.dic.Add("30", "fail");
+                    TJGsa.Event(purchaseEvent);
                 });
                 break;
         }
 
-        TJIap.Purchase(param1);
+        TJIap.Purchase(param);
     }
 
     public void GiftBtnClick(int btnId)
@@ -184,9 +184,9 @@ public class RioStorePanel : MonoBehaviour
             return;
         }
 
-        TJIap.Param param1 = new TJIap.Param();
-        TJGsa.Param enterShop = new TJGsa.Param();
-        enterShop.id = "store_gift" + btnId;
+        TJIap.Param param = new TJIap.Param();
+        TJGsa.Param purchaseEvent = new TJGsa.Param();
+        purchaseEvent.id = "store_gift" + btnId;
         switch (btnId)
         {
             case 1:
@@ -196,10 +196,10 @@ public class RioStorePanel : MonoBehaviour
                 giftFreeBtn.interactable = false;
                 break;
             case 2:
-                param1.product.price = 10f;
-                param1.product.name = "金币1000新皮肤";
-                param1.product.description = "金币1000新皮肤";
-                param1.cbi.Add(EventType.发放奖励, () =>
+                param.product.price = 10f;
+                param.product.name = "金币1000新皮肤";
+                param.product.description = "金币1000新皮肤";
+                param.cbi.Add(EventType.发放奖励, () =>
                 {
                     DOTween.To(() => GameController.Instance.Coin, (x) => GameController.Instance.Coin = x,
                         GameController.Instance.Coin + 1000, 0.5f);
@@ -207,20 +207,20 @@ public class RioStorePanel : MonoBehaviour
                     storeDataStrs[btnId - 1] = "y";
                     gift10Btn.interactable = false;
                     SaveData();
-                    enterShop.dic.Add("10", "success");
-                    TJGsa.Event(enterShop);
+                    purchaseEvent.dic.Add("10", "success");
+                    TJGsa.Event(purchaseEvent);
                 });
-                param1.cbi.Add(EventType.不发奖励, () =>
+                param.cbi.Add(EventType.不发奖励, () =>
                 {
-                    enterShop.dic.Add("10", "fail");
-                    TJGsa.Event(enterShop);
+                    purchaseEvent.dic.Add("10", "fail");
+                    TJGsa.Event(purchaseEvent);
                 });
                 break;
             case 3:
-                param1.product.price = 18f;
-                param1.product.name = "金币1000纯净模式新皮肤";
-                param1.product.description = "金币1000纯净模式新皮肤";
-                param1.cbi.Add(EventType.发放奖励, () =>
+                param.product.price = 18f;
+                param.product.name = "金币1000纯净模式新皮肤";
+                param.product.description = "金币1000纯净模式新皮肤";
+                param.cbi.Add(EventType.发放奖励, () =>
                 {
                     DOTween.To(() => GameController.Instance.Coin, (x) => GameController.Instance.Coin = x,
                         GameController.Instance.Coin + 1000, 0.5f);
@@ -230,26 +230,26 @@ public class RioStorePanel : MonoBehaviour
                     storeDataStrs[btnId - 1] = "y";
                     gift18Btn.interactable = false;
                     SaveData();
-                    enterShop.dic.Add("18", "success");
-                    TJGsa.Event(enterShop);
+                    purchaseEvent.dic.Add("18", "success");
+                    TJGsa.Event(purchaseEvent);
                 });
-                param1.cbi.Add(EventType.不发奖励, () =>
+                param.cbi.Add(EventType.不发奖励, () =>
                 {
-                    enterShop.dic.Add("18", "fail");
-                    TJGsa.Event(enterShop);
+                    purchaseEvent.dic.Add("18", "fail");
+                    TJGsa.Event(purchaseEvent);
                 });
                 break;
         }
 
-        TJIap.Purchase(param1);
+        TJIap.Purchase(param);
         SaveData();
     }
 
     public void ResetStoreState()
     {
         Debug.Log("验证支付状态21" + TJApp.channel);
-        TJIap.Param param1 = new TJIap.Param();
-        param1.cbi.Add(VELMENEX.DevKit.EventType.结束, (List<VELMENEX.IAP.Param> list) => // 查证完成，有可能有0~n个
+        TJIap.Param param = new TJIap.Param();
+        param.cbi.Add(EventType.结束, (List<VELMENEX.IAP.Param> list) => // 查证完成，有可能有0~n个
         {
             Debug.Log("验证支付状态22" + TJApp.channel + "-" + list.Count);
             foreach (VELMENEX.IAP.Param p in list)
@@ -307,7 +307,7 @@ public class RioStorePanel : MonoBehaviour
             SaveData();
         });
         Debug.Log("验证支付状态23" + TJApp.channel);
-        TJIap.QueryAll(param1);
+        TJIap.QueryAll(param);
     }
 
     public void ActiveClick()
