@@ -70,21 +70,21 @@ public class EnemyA : MonoBehaviour
         {
             isGet = true;
             Destroy(collision.gameObject);
-            var obj = Instantiate(Resources.Load<GameObject>("Enemys/EnemyABig"),
+            var bigEnemy = Instantiate(Resources.Load<GameObject>("Enemys/EnemyABig"),
                 transform.position + Vector3.up * .87f, Quaternion.identity).GetComponent<Rigidbody2D>();
-            obj.transform.SetParent(GameController.Instance.currentLevelObj.transform);
+            bigEnemy.transform.SetParent(GameController.Instance.currentLevelObj.transform);
             if (spriteRenderers[0].flipX)
             {
-                obj.GetComponent<SpriteRenderer>().flipX = true;
-                obj.velocity = new Vector2(Mathf.Abs(XSpeed), rigid.velocity.y);
+                bigEnemy.GetComponent<SpriteRenderer>().flipX = true;
+                bigEnemy.velocity = new Vector2(Mathf.Abs(XSpeed), rigid.velocity.y);
             }
             else
             {
-                obj.GetComponent<SpriteRenderer>().flipX = false;
-                obj.velocity = new Vector2(-Mathf.Abs(XSpeed), rigid.velocity.y);
+                bigEnemy.GetComponent<SpriteRenderer>().flipX = false;
+                bigEnemy.velocity = new Vector2(-Mathf.Abs(XSpeed), rigid.velocity.y);
             }
 
-            Destroy(obj.gameObject, 5f);
+            Destroy(bigEnemy.gameObject, 5f);
             Destroy(gameObject);
         }
     }

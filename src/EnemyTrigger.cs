@@ -19,7 +19,7 @@ public class EnemyTrigger : MonoBehaviour
     public float target2EndPosX;
     public float triggerPosX;
     private bool isGet;
-    private GameObject enemyA;
+    private GameObject enemyAPrefab;
     public Vector3 enemyAPos;
     private EnemyB enemyB;
     public enum TriggerType
@@ -81,7 +81,7 @@ public class EnemyTrigger : MonoBehaviour
                 }
                 break;
             case TriggerType.敌人:
-                enemyA = Resources.Load<GameObject>("Enemys/EnemyA");
+                enemyAPrefab = Resources.Load<GameObject>("Enemys/EnemyA");
                 break;
             case TriggerType.黄色木板:
                 target.GetComponent<SpriteRenderer>().enabled = false;
@@ -248,8 +248,7 @@ public class EnemyTrigger : MonoBehaviour
     private void TriggerEnemy()
     {
         Debug.Log("+++++");
-        GameObject obj= Instantiate(this.enemyA, enemyAPos, Quaternion.identity);
-        EnemyA enemyA = obj.GetComponent<EnemyA>();
+        EnemyA enemyA = Instantiate(enemyAPrefab, enemyAPos, Quaternion.identity).GetComponent<EnemyA>();
 
         if (enemyA.transform.position.x > GameController.Instance.player.transform.position.x)
             enemyA.XSpeed = Mathf.Abs(enemyA.XSpeed) * -1;

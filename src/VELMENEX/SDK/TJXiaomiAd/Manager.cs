@@ -36,10 +36,10 @@ namespace VELMENEX.SDK.TJXiaomiAd
         {
             Debug.Log("TJXiaomiAd_OnCallback = " + str);
 
-            int firstEqual = str.IndexOf('=') + 1;
-            if (firstEqual > 0 && firstEqual < str.Length)
+            int valueStart = str.IndexOf('=') + 1;
+            if (valueStart > 0 && valueStart < str.Length)
             {
-                str = str.Substring(firstEqual);
+                str = str.Substring(valueStart);
             }
 
             string[] ss = str.Split('|');
