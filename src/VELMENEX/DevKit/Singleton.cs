@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace VELMENEX.DevKit
 {
-    public class KBI<T> : MonoBehaviour where T : KBI<T>
+    public class Singleton<T> : MonoBehaviour where T : Singleton<T>
     {
         public static T Instance { get; private set; }
 

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace VELMENEX.SDK.TJWakeUp
 {
-    public class Manager : KBI<Manager>
+    public class Manager : Singleton<Manager>
     {
         public float threshold;
 
