@@ -36,7 +36,7 @@ public class BlockTests
     [InlineData(BrockType.尖刀)]
     [InlineData(BrockType.掉落)]
     [InlineData(BrockType.踩上销毁)]
-    public void Job14_Bricks(BrockType type)
+    public void Bricks(BrockType type)
     {
         Start();
         bool head = type == BrockType.普通 || type == BrockType.若干金币 || type == BrockType.星星;
@@ -100,7 +100,7 @@ public class BlockTests
     }
 
     [Fact]
-    public void Job14_Bricks_PurpleShellBreaksBrownBrick()
+    public void PurpleShellBreaksBrownBrick()
     {
         Start();
         var brick = Scene.Box("brown", Level, -3, -3.6f).AddComponent<Brock>();
@@ -128,7 +128,7 @@ public class BlockTests
     [InlineData(AskType.花, "brockMush", "flower(Clone)", 0)]
     [InlineData(AskType.P图标, "brockMush", "P", 0)]
     [InlineData(AskType.上移, null, null, 0)]
-    public void Job15_QuestionBlocks(AskType type, string clip, string spawned, int coins)
+    public void QuestionBlocks(AskType type, string clip, string spawned, int coins)
     {
         Start();
         var g = Scene.Box("Ask", Level, -6, -1.6f, trigger: type == AskType.上移); // a solid one would stop the head
@@ -167,7 +167,7 @@ public class BlockTests
     }
 
     [Fact]
-    public void Job16_RisingBlock()
+    public void RisingBlock()
     {
         Start();
         var g = Scene.Box("Rise", Level, -6, -1.6f, trigger: true); // a solid one would stop the head
@@ -183,7 +183,7 @@ public class BlockTests
     [Theory]
     [InlineData(MushroomType.紫色)]
     [InlineData(MushroomType.红色)]
-    public void Job17_Mushrooms(MushroomType type)
+    public void Mushrooms(MushroomType type)
     {
         Start();
         var m = Scene.Mushroom("Mush", Level, type, -4, -3.7f);
@@ -196,7 +196,7 @@ public class BlockTests
     }
 
     [Fact]
-    public void Job18_YellowStar()
+    public void Star_BouncesTurnsAtWallAndExpires()
     {
         Start();
         Scene.Box("Wall", Level, 5, -3.1f, 1, 2);
@@ -237,7 +237,7 @@ public class BlockTests
     [InlineData(NormalProp.PropType.隐藏音乐砖块)]
     [InlineData(NormalProp.PropType.弹簧)]
     [InlineData(NormalProp.PropType.弹力地面)]
-    public void Job19_Props(NormalProp.PropType type)
+    public void Props(NormalProp.PropType type)
     {
         Start();
         bool trigger = type <= NormalProp.PropType.生成若干星星的不明金币, music = type == NormalProp.PropType.隐藏音乐砖块;
@@ -287,7 +287,7 @@ public class BlockTests
     [InlineData(RioBoard.BoardType.黄板断裂)]
     [InlineData(RioBoard.BoardType.黄板掉落)]
     [InlineData(RioBoard.BoardType.绿板向左施加速度)]
-    public void Job20_Boards(RioBoard.BoardType type)
+    public void Boards(RioBoard.BoardType type)
     {
         Start();
         var g = Scene.Box("Board", Level, -3, -2.6f, 6, 0.3f, trigger: type == RioBoard.BoardType.黄板断裂);
@@ -327,7 +327,7 @@ public class BlockTests
     }
 
     [Fact]
-    public void Job21_MovingGround()
+    public void MovingGround()
     {
         Start();
         var parent = new GameObject("Woods");
@@ -363,7 +363,7 @@ public class BlockTests
     }
 
     [Fact]
-    public void Job22_FinishFlag()
+    public void FinishFlag()
     {
         Start();
         GameController.Instance.NextLevel();
@@ -392,7 +392,7 @@ public class BlockTests
     }
 
     [Fact]
-    public void Job23_Camera()
+    public void CameraFollowsThePlayer()
     {
         Start();
         var cam = GameController.Instance.mainCamera;

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
-using TT = EnemyTrigger.TriggerType;
+using TriggerType = EnemyTrigger.TriggerType;
 
 public class EnemyTests
 {
@@ -55,7 +55,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void Job24_EnemyA()
+    public void EnemyA_TurnsAtWallKillsAndDies()
     {
         var level = Start(out _);
         var enemy = level.GetComponentInChildren<EnemyA>();
@@ -92,7 +92,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void Job25_EnemyCat()
+    public void EnemyCat_JumpsLandsAndWalks()
     {
         Start(out var hold);
         var g = Scene.Box("EnemyCat", hold, 5, -5.1f, 0.9f, 0.9f, "Death", Scene.EnemyLayer);
@@ -117,7 +117,7 @@ public class EnemyTests
     [Theory]
     [InlineData(EnemyCloud.CloudType.普通)]
     [InlineData(EnemyCloud.CloudType.隐藏的云)]
-    public void Job26_EnemyCloud(EnemyCloud.CloudType type)
+    public void Cloud_LaughsAndKillsThePlayer(EnemyCloud.CloudType type)
     {
         Start(out var hold);
         var g = Scene.Box("Cloud", hold, -4.5f, -3.6f, 1, 1, trigger: true);
@@ -139,7 +139,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void Job27_EnemyD_JumpDetector()
+    public void EnemyD_JumpDetector()
     {
         var level = Start(out _);
         var d = Object.Instantiate(Resources.Load<GameObject>("Enemys/EnemyD"), new Vector3(5, -3.65f), Quaternion.identity, level).GetComponent<EnemyD>();
@@ -155,7 +155,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void Job28_EnemyE()
+    public void EnemyE_MovesToItsEndAndKills()
     {
         Start(out var hold);
         var g = Scene.Box("EnemyE", hold, 4, -3.6f, 0.8f, 0.8f, trigger: true);
@@ -177,7 +177,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void Job29_EnemyF()
+    public void EnemyF_BobsThenFallsWhenStomped()
     {
         Start(out var hold);
         var g = Scene.Box("EnemyF", hold, -6, -1.5f, 0.9f, 0.7f, "Death", Scene.EnemyLayer);
@@ -204,11 +204,10 @@ public class EnemyTests
     }
 
     [Fact]
-    public void Job30_DeathPole()
+    public void DeathPole()
     {
         Start(out var hold);
         var pole = Pole(hold, -3);
-        var g = pole.gameObject;
         Scene.Box("Wall", hold, 0.5f, -3.1f, 1, 2);
         hold.gameObject.SetActive(true);
         P.transform.position = new Vector3(-3, 0);
@@ -217,7 +216,7 @@ public class EnemyTests
         Assert.Same(P.jumpPng, P.playerRenderer.sprite);
         Assert.True(pole.isMove);
         Host.Step(40);
-        Assert.True(g.transform.position.x > -2);
+        Assert.True(pole.transform.position.x > -2);
         Assert.False(Player.isDead);
         while (!Player.isDead && Time.frameCount < 300) Host.Step();
         Assert.True(Player.isDead);
@@ -229,7 +228,7 @@ public class EnemyTests
     [Theory]
     [InlineData(EnemyRobot.RobotType.普通)]
     [InlineData(EnemyRobot.RobotType.扔旗杆)]
-    public void Job31_EnemyRobot(EnemyRobot.RobotType type)
+    public void Robot_GrabsAndThrowsThePlayerOnce(EnemyRobot.RobotType type)
     {
         Start(out var hold);
         var g = Scene.Box("Robot", hold, 4, -3.5f, 1, 1.2f, "Untagged", Scene.EnemyLayer);
@@ -273,7 +272,7 @@ public class EnemyTests
     [Theory]
     [InlineData(0)]
     [InlineData(Scene.ShellLayer)]
-    public void Job32_Turtle(int shellLayer)
+    public void TurtleShell_KickedShellKills(int shellLayer)
     {
         Start(out var hold);
         var b = Turtle(hold, -5.3f, shellLayer);
@@ -295,16 +294,16 @@ public class EnemyTests
     }
 
     [Theory]
-    [InlineData(TT.怪物掉落)]
-    [InlineData(TT.乌龟)]
-    [InlineData(TT.掉落敌人)]
-    [InlineData(TT.敌人)]
-    [InlineData(TT.黄色木板)]
-    [InlineData(TT.触发敌人)]
-    [InlineData(TT.触发死亡旗杆)]
-    [InlineData(TT.触发若干敌人)]
-    [InlineData(TT.EnemyC反向触发)]
-    public void Job33_Triggers(TT type)
+    [InlineData(TriggerType.怪物掉落)]
+    [InlineData(TriggerType.乌龟)]
+    [InlineData(TriggerType.掉落敌人)]
+    [InlineData(TriggerType.敌人)]
+    [InlineData(TriggerType.黄色木板)]
+    [InlineData(TriggerType.触发敌人)]
+    [InlineData(TriggerType.触发死亡旗杆)]
+    [InlineData(TriggerType.触发若干敌人)]
+    [InlineData(TriggerType.EnemyC反向触发)]
+    public void Triggers(TriggerType type)
     {
         var level = Start(out var hold);
         var t = Scene.Box("Trigger", hold, -4, -3.1f, 0.5f, 2, trigger: true).AddComponent<EnemyTrigger>();
@@ -313,9 +312,9 @@ public class EnemyTests
         t.triggerType = type;
         t.target = type switch
         {
-            TT.乌龟 => Turtle(hold, 5, Scene.EnemyLayer).transform,
-            TT.触发死亡旗杆 => Pole(hold, 5).transform,
-            TT.怪物掉落 or TT.黄色木板 => box,
+            TriggerType.乌龟 => Turtle(hold, 5, Scene.EnemyLayer).transform,
+            TriggerType.触发死亡旗杆 => Pole(hold, 5).transform,
+            TriggerType.怪物掉落 or TriggerType.黄色木板 => box,
             _ => a.transform
         };
         t.targets = new[] { a.transform };
@@ -323,19 +322,19 @@ public class EnemyTests
         (t.endPosY, t.endPosX, t.time, t.enemyAPos) = (-3, 0, 1, new Vector3(8, -3.7f));
         System.Func<bool> fired = type switch
         {
-            TT.怪物掉落 => () => box.position.y < 0,
-            TT.乌龟 => () => t.target.GetComponent<EnemyB>().enabled,
-            TT.掉落敌人 => () => a.enabled && a.rigid.bodyType == RigidbodyType2D.Dynamic,
-            TT.敌人 => () => level.GetComponentsInChildren<EnemyA>().Any(e => e.name == "EnemyA(Clone)" && e.XSpeed < 0),
-            TT.黄色木板 => () => box.GetComponent<SpriteRenderer>().enabled && box.position.x < 5,
-            TT.触发死亡旗杆 => () => t.target.GetComponent<EnemyPoint>() is { enabled: true, isMove: true, XSpeed: < 0 },
+            TriggerType.怪物掉落 => () => box.position.y < 0,
+            TriggerType.乌龟 => () => t.target.GetComponent<EnemyB>().enabled,
+            TriggerType.掉落敌人 => () => a.enabled && a.rigid.bodyType == RigidbodyType2D.Dynamic,
+            TriggerType.敌人 => () => level.GetComponentsInChildren<EnemyA>().Any(e => e.name == "EnemyA(Clone)" && e.XSpeed < 0),
+            TriggerType.黄色木板 => () => box.GetComponent<SpriteRenderer>().enabled && box.position.x < 5,
+            TriggerType.触发死亡旗杆 => () => t.target.GetComponent<EnemyPoint>() is { enabled: true, isMove: true, XSpeed: < 0 },
             _ => () => a.gameObject.activeSelf
         };
         hold.gameObject.SetActive(true);
         Host.Step(5);
         Assert.False(fired());
         WalkUntil(KeyCode.RightArrow, () => P.transform.position.x > -3);
-        if (type == TT.EnemyC反向触发)
+        if (type == TriggerType.EnemyC反向触发)
         {
             Assert.False(fired());
             WalkUntil(KeyCode.LeftArrow, () => P.transform.position.x < -5);
@@ -351,7 +350,7 @@ public class EnemyTests
         Start(out var hold);
         var t = Scene.Box("Trigger", hold, -4, -3.1f, 0.5f, 2, trigger: true).AddComponent<EnemyTrigger>();
         var cat = Scene.EnemyA("Cat", hold, 5, -3.7f);
-        (t.triggerType, t.target, t.triggerTimes) = (TT.触发敌方猫, cat.transform, 2);
+        (t.triggerType, t.target, t.triggerTimes) = (TriggerType.触发敌方猫, cat.transform, 2);
         hold.gameObject.SetActive(true);
         var copy = t.GetComponentInChildren<EnemyA>(true).gameObject;
         void Enter()

@@ -34,7 +34,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void Job01_RunWithKeyboard()
+    public void RunWithKeyboard()
     {
         var p = Start();
         float x0 = p.transform.position.x;
@@ -55,7 +55,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void Job02_OnScreenButtons()
+    public void OnScreenButtons()
     {
         var p = Start(RuntimePlatform.Android);
         Vibrator();
@@ -95,7 +95,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void Job03_Jump()
+    public void Jump()
     {
         var p = Start();
         Host.Step(5);
@@ -132,7 +132,7 @@ public class PlayerTests
     }
 
     [Theory, InlineData(false), InlineData(true)]
-    public void Job04_GoDownPipe(bool android)
+    public void GoDownPipe(bool android)
     {
         var p = Start(android ? RuntimePlatform.Android : RuntimePlatform.WindowsEditor);
         Vibrator();
@@ -159,7 +159,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void Job05_Die()
+    public void Die()
     {
         var p = Start();
         var enemy = Level.GetComponentInChildren<EnemyA>();
@@ -186,7 +186,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void Job06_CheckpointAndRestart()
+    public void CheckpointAndRestart()
     {
         var p = Start();
         p.transform.position = new Vector3(12, -3.6f);
@@ -211,7 +211,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void Job07_Coins()
+    public void Coins()
     {
         Start();
         Host.Press(KeyCode.RightArrow);
@@ -223,7 +223,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void Job08_Finish()
+    public void Finish()
     {
         var p = Start();
         p.transform.position = new Vector3(22, -3.6f);
@@ -247,7 +247,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void Job09_Stomp()
+    public void StompOnEnemyA()
     {
         var p = Start();
         var enemy = Level.GetComponentInChildren<EnemyA>();
@@ -294,7 +294,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void Job10_Skins()
+    public void Skins()
     {
         var p = Start();
         var m = p.palyerMng;
@@ -329,7 +329,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void Job11_PlayerSpeech()
+    public void PlayerSpeech()
     {
         var p = Start();
         var text = p.palyerMng.textMesh;
@@ -344,7 +344,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void Job12_HelpPause()
+    public void HelpPause()
     {
         var p = Start();
         Host.Step(5);
@@ -360,7 +360,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void Job13_BigCat()
+    public void BigCat()
     {
         var p = Start(RuntimePlatform.Android); // 屏幕按钮移动大猫
         GameController.Instance.NextLevel();

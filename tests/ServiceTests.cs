@@ -41,7 +41,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void Job34_ButtonScale()
+    public void ButtonScale_GrowsOnPressAndShrinksBack()
     {
         Start();
         var g = new GameObject("Btn");
@@ -57,7 +57,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void Job35_FirstStart()
+    public void FirstStart_NeedsTheAgreementTicked()
     {
         Start();
         VELMENEX.APP.Api.appGuid = "g1";
@@ -84,7 +84,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void Job36_Store()
+    public void StorePanel_BuysRestoresAndRemembers()
     {
         Start();
         var s = Store();
@@ -136,7 +136,7 @@ public class ServiceTests
 
     // On Android the purchase toast is made on the activity's UI thread
     [Fact]
-    public void Job36_Store_ToastOnTheUiThread()
+    public void Store_ToastOnTheUiThread()
     {
         Start(RuntimePlatform.Android);
         var s = Store();
@@ -150,7 +150,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void Job37_BannerCtr()
+    public void Banner_ShowsAtMostOncePerMinute()
     {
         Scene.Build(RuntimePlatform.Android);
         PlayerPrefs.SetString("BannerDay", "0");
@@ -173,7 +173,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void Job38_CrossPromotion()
+    public void CrossPromotion()
     {
         var root = Directory.CreateTempSubdirectory("promo").FullName;
         var (oldRoot, oldCache) = (UnityWebRequest.webRoot, Application.persistentDataPath);
@@ -258,7 +258,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void Job39_RateApp()
+    public void RateGame_OpensTheChannelsMarket()
     {
         Scene.Build(RuntimePlatform.Android);
         TJApp.channel = "huawei";
@@ -274,7 +274,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void Job40_ReYun()
+    public void ReYunReports()
     {
         Start();
         var data = new ReYun.Data { appid = "app", channelid = "ch", who = "me", log = true };
@@ -293,7 +293,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void Job41_CallbackManager()
+    public void ExternCallback_RunsHandlersByGuid()
     {
         Start();
         string got = "";
@@ -315,7 +315,7 @@ public class ServiceTests
     [InlineData("Xiaomi", "com.mi.ads.Main.showSplash()", "TJXiaomiAd_OnCallback", "msg=Splash|onADExposure")]
     [InlineData("TTAd", "tj.sdk.TTAd.Act.ShowVideo()", "TTAd_OnCallback", "Video|onVideoComplete")]
     [InlineData("TorchAd", "tj.sdk.TorchAd.Act.ShowVideo()", "TorchAd_OnCallback", "video|isPlayCompletion")]
-    public void Job42_AdNetworks(string net, string show, string method, string message)
+    public void AdNetworks(string net, string show, string method, string message)
     {
         Scene.Build(RuntimePlatform.Android);
         var tjdk = Tjdk();
@@ -384,7 +384,7 @@ public class ServiceTests
     [Theory]
     [InlineData(true, "com.mi.pay.Main.pay(6)", "com.mi.pay.Main.pay(10)")]
     [InlineData(false, Activity + ".pay(60, 金币700, 金币700)", Activity + ".pay(100, 金币1000新皮肤, 金币1000新皮肤)")]
-    public void Job43_Stores(bool xiaomi, string payCoins, string payGift)
+    public void StoreSdks_PayAndQuit(bool xiaomi, string payCoins, string payGift)
     {
         Scene.Build(RuntimePlatform.Android);
         AndroidJavaObject.answers["com.unity3d.player.UnityPlayer.currentActivity"] = new AndroidJavaObject(Activity);
@@ -421,7 +421,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void Job44_WakeUp()
+    public void WakeUp()
     {
         Start(RuntimePlatform.Android);
         var wake = Tjdk().AddComponent<VELMENEX.SDK.TJWakeUp.Manager>();
@@ -434,7 +434,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void Job45_DeviceId()
+    public void DeviceId()
     {
         Scene.Build(RuntimePlatform.Android);
         var answers = AndroidJavaObject.answers;
