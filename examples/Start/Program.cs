@@ -21,7 +21,7 @@ foreach (var step in steps)
     foreach (var (name, key) in keys)
     {
         bool on = held.Contains(name);
-        if (android) Android(name, on);
+        if (android) PressOnScreenButton(name, on);
         else if (on) Host.Press(key);
         else Host.Release(key);
     }
@@ -32,7 +32,7 @@ Console.WriteLine($"level {GameController.currentLevelId}, coins {GameController
     $"player {player.transform.position}, {(Player.isDead ? "dead" : Player.isFinish ? "finished" : "playing")}");
 
 // 安卓：屏幕按钮（EventTrigger 调用 Player 的按钮方法）
-void Android(string name, bool on)
+void PressOnScreenButton(string name, bool on)
 {
     switch (name)
     {

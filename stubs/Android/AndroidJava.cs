@@ -33,9 +33,9 @@ namespace UnityEngine
             return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject { className = className + "." + member } : default;
         }
 
-        static string Args(string method, object[] args)
+        static string Args(string name, object[] args)
         {
-            return method + "(" + string.Join(", ", args.Select(arg => arg ?? "null")) + ")";
+            return name + "(" + string.Join(", ", args.Select(arg => arg ?? "null")) + ")";
         }
 
         public void Call(string methodName, params object[] args)

@@ -172,8 +172,7 @@ namespace UnityEngine
             object[] args = ps.Length == 0 ? null : new[] { arg == null || ps[0].ParameterType.IsInstanceOfType(arg) ? arg : Convert.ChangeType(arg, ps[0].ParameterType) };
             try
             {
-                var result = m.Invoke(mb, args);
-                if (result is IEnumerator routine) mb.StartCoroutine(routine);
+                if (m.Invoke(mb, args) is IEnumerator routine) mb.StartCoroutine(routine);
             }
             catch (TargetInvocationException e) { LogException(e.InnerException); }
             return true;
@@ -215,7 +214,7 @@ namespace UnityEngine
         internal static void Clear() { held.Clear(); EndFrame(); }
     }
 
-    public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+    public enum RuntimePlatform { WindowsEditor = 7, Android = 11 }
 
     public static class Application
     {

@@ -96,21 +96,21 @@ namespace UnityEngine
     internal struct Box
     {
         public float x, y, hx, hy;
-        public float C(int k) => k == 0 ? x : y;
-        public float H(int k) => k == 0 ? hx : hy;
-        public float Min(int k) => C(k) - H(k);
-        public float Max(int k) => C(k) + H(k);
+        public float Center(int k) => k == 0 ? x : y;
+        public float Half(int k) => k == 0 ? hx : hy;
+        public float Min(int k) => Center(k) - Half(k);
+        public float Max(int k) => Center(k) + Half(k);
         public void Shift(int k, float d) { if (k == 0) x += d; else y += d; }
         public float Overlap(Box b, int k) => Math.Min(Max(k), b.Max(k)) - Math.Max(Min(k), b.Min(k));
-        public float Gap(Box b, int k) => Math.Abs(C(k) - b.C(k)) - H(k) - b.H(k);
+        public float Gap(Box b, int k) => Math.Abs(Center(k) - b.Center(k)) - Half(k) - b.Half(k);
     }
 
     public static class Physics2D
     {
-        const float Eps = 0.005f, Skin = 0.02f;
+        const float Eps = 0.005f, ContactOffset = 0.02f;
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
         static readonly int[] masks = new int[32];
-        static Dictionary<(Collider2D, Collider2D), Pair> contacts = new Dictionary<(Collider2D, Collider2D), Pair>(new PairKey());
+        static Dictionary<(Collider2D, Collider2D), Pair> contacts = new Dictionary<(Collider2D, Collider2D), Pair>(new UnorderedPairComparer());
 
         static Physics2D() => Clear();
 
@@ -159,7 +159,7 @@ namespace UnityEngine
             return list;
         }
 
-        static bool Collide(int a, int b) => (masks[a] & 1 << b) != 0;
+        static bool LayersCollide(int a, int b) => (masks[a] & 1 << b) != 0;
 
         internal static void Step(float dt)
         {
@@ -209,7 +209,7 @@ namespace UnityEngine
 
         static void Shift(List<Shape> own, int k, float d) { foreach (var s in own) s.box.Shift(k, d); }
 
-        static bool Blocks(Shape a, Shape b, Rigidbody2D rb) => !ReferenceEquals(b.rb, rb) && !b.col.isTrigger && Collide(a.layer, b.layer);
+        static bool Blocks(Shape a, Shape b, Rigidbody2D rb) => !ReferenceEquals(b.rb, rb) && !b.col.isTrigger && LayersCollide(a.layer, b.layer);
 
         // 沿 k 轴移动 d：停在移动前位于前方的实心碰撞体表面，被挡住则该轴速度归零
         static float Sweep(List<Shape> solid, List<Shape> shapes, Rigidbody2D rb, int k, float d)
@@ -243,7 +243,7 @@ namespace UnityEngine
                     float ox = a.box.Overlap(b.box, 0), oy = a.box.Overlap(b.box, 1);
                     if (ox <= Eps || oy <= Eps) continue;
                     int k = ox < oy ? 0 : 1;
-                    float push = a.box.C(k) < b.box.C(k) ? -Math.Min(ox, oy) : Math.Min(ox, oy);
+                    float push = a.box.Center(k) < b.box.Center(k) ? -Math.Min(ox, oy) : Math.Min(ox, oy);
                     Shift(own, k, push);
                     var v = rb.velocity;
                     if (k == 0) { total.x += push; if (v.x * push < 0) v.x = 0; }
@@ -286,7 +286,7 @@ namespace UnityEngine
             int axis = -1;
             for (int k = 0; k < 2; k++)
             {
-                float dk = k == 0 ? d.x : d.y, rel = b.C(k) - a.C(k), h = a.H(k) + b.H(k);
+                float dk = k == 0 ? d.x : d.y, rel = b.Center(k) - a.Center(k), h = a.Half(k) + b.Half(k);
                 if (Math.Abs(dk) < 1e-6f)
                 {
                     if (Math.Abs(rel) >= h - Eps) return false;
@@ -330,7 +330,7 @@ namespace UnityEngine
 
         class Pair { public Side a, b; public bool trigger; }
 
-        class PairKey : IEqualityComparer<(Collider2D, Collider2D)>
+        class UnorderedPairComparer : IEqualityComparer<(Collider2D, Collider2D)>
         {
             public bool Equals((Collider2D, Collider2D) p, (Collider2D, Collider2D) q) =>
                 ReferenceEquals(p.Item1, q.Item1) && ReferenceEquals(p.Item2, q.Item2) || ReferenceEquals(p.Item1, q.Item2) && ReferenceEquals(p.Item2, q.Item1);
@@ -340,18 +340,18 @@ namespace UnityEngine
 
         static void UpdateContacts(List<Shape> shapes)
         {
-            var now = new Dictionary<(Collider2D, Collider2D), Pair>(new PairKey());
+            var now = new Dictionary<(Collider2D, Collider2D), Pair>(new UnorderedPairComparer());
             var sorted = new List<Shape>(shapes);
             sorted.Sort((p, q) => p.box.Min(0).CompareTo(q.box.Min(0)));
             for (int i = 0; i < sorted.Count; i++)
-                for (int j = i + 1; j < sorted.Count && sorted[j].box.Min(0) <= sorted[i].box.Max(0) + Skin; j++)
+                for (int j = i + 1; j < sorted.Count && sorted[j].box.Min(0) <= sorted[i].box.Max(0) + ContactOffset; j++)
                 {
                     Shape a = sorted[i], b = sorted[j];
-                    if (a.rb == null && b.rb == null || ReferenceEquals(a.rb, b.rb) || !Collide(a.layer, b.layer)) continue;
+                    if (a.rb == null && b.rb == null || ReferenceEquals(a.rb, b.rb) || !LayersCollide(a.layer, b.layer)) continue;
                     bool trigger = a.col.isTrigger || b.col.isTrigger;
                     bool ok = trigger ? Moves(a.rb) || Moves(b.rb) : Dynamic(a.rb) || Dynamic(b.rb);
                     float gx = a.box.Gap(b.box, 0), gy = a.box.Gap(b.box, 1);
-                    if (!ok || gx > Skin || gy > Skin || Math.Min(gx, gy) >= -Eps) continue;
+                    if (!ok || gx > ContactOffset || gy > ContactOffset || Math.Min(gx, gy) >= -Eps) continue;
                     now[(a.col, b.col)] = new Pair { a = new Side(a), b = new Side(b), trigger = trigger };
                 }
 
@@ -394,7 +394,7 @@ namespace UnityEngine
         static ContactPoint2D[] Contact(Box self, Box other)
         {
             int k = self.Gap(other, 1) >= self.Gap(other, 0) ? 1 : 0, p = 1 - k;
-            float sign = self.C(k) >= other.C(k) ? 1 : -1;
+            float sign = self.Center(k) >= other.Center(k) ? 1 : -1;
             float face = sign > 0 ? other.Max(k) : other.Min(k);
             float mid = (Math.Max(self.Min(p), other.Min(p)) + Math.Min(self.Max(p), other.Max(p))) / 2;
             return new[]
