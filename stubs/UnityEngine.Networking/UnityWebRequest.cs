@@ -13,7 +13,6 @@ namespace UnityEngine.Networking
         string url;
         public DownloadHandler downloadHandler = new DownloadHandler();
         public string error;
-        public long responseCode;
 
         public static UnityWebRequest Get(string url) => new UnityWebRequest { url = url };
 
@@ -21,11 +20,7 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             string file = Locate(url);
-            if (file != null)
-            {
-                downloadHandler.data = File.ReadAllBytes(file);
-                responseCode = 200;
-            }
+            if (file != null) downloadHandler.data = File.ReadAllBytes(file);
             else error = "Cannot resolve destination host";
             return new UnityWebRequestAsyncOperation { isDone = true };
         }

@@ -117,6 +117,5 @@ namespace UnityEngine
         internal static System.Random rng = new System.Random(1);
         public static float value => (float)rng.NextDouble();
         public static int Range(int min, int max) => min >= max ? min : rng.Next(min, max);
-        public static float Range(float min, float max) => min + (max - min) * value;
     }
 }

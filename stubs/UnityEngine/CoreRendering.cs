@@ -66,8 +66,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public static List<string> played = new List<string>();
-        public AudioClip clip { get; set; }
-        public void Play() { if (clip != null) played.Add(clip.name); }
         public void PlayOneShot(AudioClip c) { if (c != null) played.Add(c.name); }
         public void Stop() { }
     }

@@ -15,7 +15,7 @@ namespace UnityEngine
         public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
 
-        public Transform parent { get => parentTf; set => SetParent(value, true); }
+        public Transform parent => parentTf;
         public Transform Find(string n) => children.Find(c => c.name == n);
 
         public Vector3 position
